@@ -282,11 +282,11 @@ public class FPSController : MonoBehaviour {
     void HandleCombat()
     {
         currentCooldown += Time.fixedDeltaTime;
-        // Firing needs the cooldown elapsed and strictly more ammo than one shot costs; otherwise
-        // the base weapon is selected.
+        // Firing needs the cooldown elapsed and the ammo to pay for one shot; otherwise the base
+        // weapon is selected.
         if(isPressingShotButton && currentCooldown >= weapons[currentWeapon].cooldown)
         {
-            if(currentAmmo>weapons[currentWeapon].ammoConsume)
+            if(currentAmmo>=weapons[currentWeapon].ammoConsume)
             {
                 Shot();
             }
@@ -423,8 +423,7 @@ public class FPSController : MonoBehaviour {
             damageIndicators[2].color = damageColor;
         }
         currentLife -= damageToTake;
-        // Death needs life below zero; exactly zero keeps the player alive.
-        if (currentLife < 0)
+        if (currentLife <= 0)
         {
             isAlive = false;
             deathObj.SetActive(true);
