@@ -128,7 +128,6 @@ public class Transform : Component
     }
 
     public Vector3 right => Rotate(eulerAngles, new Vector3(1, 0, 0));
-    public Vector3 up => Rotate(eulerAngles, Vector3.up);
 
     public Transform Find(string childName) => kids.FirstOrDefault(k => k.name == childName);
 
