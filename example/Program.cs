@@ -19,27 +19,16 @@ while (!Host.Quit && (line = Console.ReadLine()) != null)
             Host.Frames((int)Arg(1));
             break;
         case "move4":
-            Host.SetAxis("Vertical", Arg(1));
-            Host.SetAxis("Horizontal", Arg(2));
-            Host.Frames((int)Arg(3));
-            Host.SetAxis("Vertical", 0);
-            Host.SetAxis("Horizontal", 0);
+            Controls.Move(Arg(1), Arg(2), (int)Arg(3));
             break;
         case "turn3":
-            Host.SetAxis("Mouse X", Arg(1));
-            Host.SetAxis("Mouse Y", Arg(2));
-            Host.Frames(1);
-            Host.SetAxis("Mouse X", 0);
-            Host.SetAxis("Mouse Y", 0);
+            Controls.Turn(Arg(1), Arg(2));
             break;
         case "fire2":
-            Host.Hold(0);
-            Host.Frames((int)Arg(1));
-            Host.Release(0);
+            Controls.Fire((int)Arg(1));
             break;
         case "key2" when Enum.TryParse(word[1], out KeyCode key):
-            Host.Press(key);
-            Host.Frames(1);
+            Controls.Key(key);
             break;
         case "life1":
             Console.WriteLine(level.player.GetLife());

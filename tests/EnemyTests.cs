@@ -10,7 +10,7 @@ public class EnemyTests
         EnemyBehaviour enemy = level.enemies[1];
         enemy.transform.position = new Vector3(0, 1.55f, 6);
         Host.Frames(20);
-        Play.Fire(2);
+        Controls.Fire(2);
         Host.Frames(20);
         Assert.Equal(100 - 20 * 1.5f, enemy.life);
     }
@@ -20,9 +20,9 @@ public class EnemyTests
     {
         Level level = Play.Start();
         Vector3 start = level.enemies[2].transform.position;
-        Play.Move(1, 0, 60);
+        Controls.Move(1, 0, 60);
         Assert.Equal(start, level.enemies[2].transform.position);
-        Play.Move(1, 0, 100);
+        Controls.Move(1, 0, 100);
         Host.Frames(5);
         Transform player = level.player.transform;
         for (int i = 0; i < 3; i++)

@@ -3,7 +3,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Drives the level as example/Program.cs does.
+// Starts the level with a wiped save; example/Controls.cs plays it as example/Program.cs does.
 static class Play
 {
     public static Level Start()
@@ -12,36 +12,5 @@ static class Play
         level.player.RESETSAVE = true;
         Host.Frames(1);
         return level;
-    }
-
-    public static void Move(float vertical, float horizontal, int frames)
-    {
-        Host.SetAxis("Vertical", vertical);
-        Host.SetAxis("Horizontal", horizontal);
-        Host.Frames(frames);
-        Host.SetAxis("Vertical", 0);
-        Host.SetAxis("Horizontal", 0);
-    }
-
-    public static void Fire(int frames)
-    {
-        Host.Hold(0);
-        Host.Frames(frames);
-        Host.Release(0);
-    }
-
-    public static void Turn(float x, float y)
-    {
-        Host.SetAxis("Mouse X", x);
-        Host.SetAxis("Mouse Y", y);
-        Host.Frames(1);
-        Host.SetAxis("Mouse X", 0);
-        Host.SetAxis("Mouse Y", 0);
-    }
-
-    public static void Key(KeyCode key)
-    {
-        Host.Press(key);
-        Host.Frames(1);
     }
 }

@@ -23,14 +23,14 @@ public class PlayerTests
     public void MovingIsEasedNoFasterOnADiagonalHeldUpByTheFloorAndStoppedByWalls()
     {
         Transform p = Play.Start().player.transform;
-        Play.Move(1, 0, 2);
+        Controls.Move(1, 0, 2);
         Assert.InRange(p.position.z, 0.01f, 0.05f);
-        Play.Move(1, 0, 18);
+        Controls.Move(1, 0, 18);
         float straight = p.position.z;
         p = Play.Start().player.transform;
-        Play.Move(1, 1, 20);
+        Controls.Move(1, 1, 20);
         Assert.Equal(straight, Vector3.Distance(p.position, new Vector3(0, 1.55f, 0)), 2);
-        Play.Move(-1, 0, 300);
+        Controls.Move(-1, 0, 300);
         Assert.Equal(1.55f, p.position.y, 2);
         Assert.InRange(p.position.z, -9.6f, -9.3f);
     }
@@ -39,11 +39,11 @@ public class PlayerTests
     public void TheMouseTurnsThePlayerAndTiltsTheCameraWithinItsLimits()
     {
         FPSController p = Play.Start().player;
-        Play.Turn(10, 100);
+        Controls.Turn(10, 100);
         Host.Frames(100);
         Assert.Equal(30, p.transform.eulerAngles.y, 2);
         Assert.Equal(-40, p.myCamera.transform.localEulerAngles.x, 2);
-        Play.Turn(0, -100);
+        Controls.Turn(0, -100);
         Host.Frames(100);
         Assert.Equal(45, p.myCamera.transform.localEulerAngles.x, 2);
     }
@@ -78,12 +78,12 @@ public class PlayerTests
         FPSController p = Play.Start().player;
         p.currentAmmo = 0;
         Host.Frames(20);
-        Play.Fire(2);
+        Controls.Fire(2);
         Assert.True(GameObject.Find("Bolt0"));
         p.GetWeapon(2);
         p.currentAmmo = 10;
         Host.Frames(60);
-        Play.Fire(2);
+        Controls.Fire(2);
         Assert.True(GameObject.Find("Bolt2"));
         Assert.Equal(0, p.currentWeapon);
     }
@@ -92,12 +92,12 @@ public class PlayerTests
     public void KeysSwitchOnlyToAnOwnedWeapon()
     {
         FPSController p = Play.Start().player;
-        Play.Key(KeyCode.Alpha2);
+        Controls.Key(KeyCode.Alpha2);
         Assert.Equal(0, p.currentWeapon);
         p.GetWeapon(2);
-        Play.Key(KeyCode.Alpha1);
+        Controls.Key(KeyCode.Alpha1);
         Assert.Equal(0, p.currentWeapon);
-        Play.Key(KeyCode.Alpha3);
+        Controls.Key(KeyCode.Alpha3);
         Assert.Equal(2, p.currentWeapon);
     }
 
@@ -126,7 +126,7 @@ public class PlayerTests
             p.TakeDamege(20, Vector3.zero);
         }
         Assert.True(p.deathObj.activeSelf);
-        Play.Move(1, 0, 20);
+        Controls.Move(1, 0, 20);
         Assert.Equal(0, p.transform.position.z);
     }
 
@@ -151,16 +151,16 @@ public class PlayerTests
         Play.Start().player.GetWeapon(2);
         FPSController p = Level.Build().player;
         Host.Frames(1);
-        Play.Key(KeyCode.Alpha3);
+        Controls.Key(KeyCode.Alpha3);
         Assert.Equal(2, p.currentWeapon);
         PlayerPrefs.SetString("Weapon2", "False");
         p.Load();
-        Play.Key(KeyCode.Alpha1);
-        Play.Key(KeyCode.Alpha3);
+        Controls.Key(KeyCode.Alpha1);
+        Controls.Key(KeyCode.Alpha3);
         Assert.Equal(2, p.currentWeapon);
         PlayerPrefs.SetString("Weapon2", "True");
         p = Play.Start().player;
-        Play.Key(KeyCode.Alpha3);
+        Controls.Key(KeyCode.Alpha3);
         Assert.Equal(0, p.currentWeapon);
     }
 
@@ -186,7 +186,7 @@ public class PlayerTests
     public void EscapeQuits()
     {
         Play.Start();
-        Play.Key(KeyCode.Escape);
+        Controls.Key(KeyCode.Escape);
         Assert.True(Host.Quit);
     }
 }

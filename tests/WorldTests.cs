@@ -9,7 +9,7 @@ public class WorldTests
     {
         Level level = Play.Start();
         Door door = level.doors[0];
-        Play.Move(1, 0, 60);
+        Controls.Move(1, 0, 60);
         Assert.True(door.open);
         Assert.True(GameObject.Find("door"));
         Host.Frames(20);

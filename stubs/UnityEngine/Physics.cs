@@ -62,14 +62,15 @@ public class CharacterController : Collider
     // Moves axis by axis, holding back an axis that would run into a solid collider.
     public void Move(Vector3 motion)
     {
-        Slide(new Vector3(motion.x, 0, 0));
-        Slide(new Vector3(0, motion.y, 0));
-        Slide(new Vector3(0, 0, motion.z));
+        List<Collider> solids = Host.Components<Collider>().Where(c => c != this && !c.isTrigger).ToList();
+        Slide(solids, new Vector3(motion.x, 0, 0));
+        Slide(solids, new Vector3(0, motion.y, 0));
+        Slide(solids, new Vector3(0, 0, motion.z));
     }
 
-    void Slide(Vector3 step)
+    void Slide(List<Collider> solids, Vector3 step)
     {
-        List<Collider> solids = Host.Components<Collider>().Where(c => c != this && !c.isTrigger && !c.Overlaps(this)).ToList();
+        solids = solids.Where(c => !c.Overlaps(this)).ToList();
         transform.position += step;
         if (solids.Any(c => c.Overlaps(this)))
         {
@@ -132,10 +133,10 @@ public static class Physics
     {
         hitInfo = new RaycastHit { distance = maxDistance };
         bool hit = false;
-        foreach (Collider c in Host.Components<Collider>())
+        foreach (Collider c in Host.Components<Collider>().Where(c => (layerMask & 1 << c.gameObject.layer) != 0))
         {
             float t = c.Enter(ray);
-            if ((layerMask & 1 << c.gameObject.layer) != 0 && !c.Overlaps(ray.origin, Vector3.one * 0.001f) && t <= hitInfo.distance)
+            if (!c.Overlaps(ray.origin, Vector3.one * 0.001f) && t <= hitInfo.distance)
             {
                 hitInfo = new RaycastHit { point = ray.origin + ray.direction * t, collider = c, distance = t };
                 hit = true;
