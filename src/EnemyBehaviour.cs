@@ -8,6 +8,7 @@ public class EnemyBehaviour : MonoBehaviour {
     public Rigidbody[] bodyParts;
 
     bool suicide = false;
+    bool dead;
     public float life;
 
     public float myDamage;
@@ -236,7 +237,7 @@ public class EnemyBehaviour : MonoBehaviour {
     public void TakeDamage(float damageToTake)
     {
             life -= damageToTake;
-            if (life <= 0)
+            if (life <= 0 && !dead)
             {
                 // A suicide enemy killed by damage still explodes and can hurt the player.
                 if(suicide)
@@ -255,6 +256,9 @@ public class EnemyBehaviour : MonoBehaviour {
     {
         // Body parts are detached and turned into physics debris, removed four seconds later by
         // KillByTime.
+        // Hits later in the frame, before the object is gone, and a pending explosion are ignored.
+        dead = true;
+        CancelInvoke("Explode");
         partsPivot.transform.parent = null;
         partsPivot.AddComponent<KillByTime>();
         for (int i = 0; i < bodyParts.Length; i++)
