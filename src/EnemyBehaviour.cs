@@ -107,7 +107,7 @@ public class EnemyBehaviour : MonoBehaviour {
             currentShotCooldown = shotCooldown;
             for (int i = 0; i < shotPoint.Length; i++)
             {
-                GameObject proj = Instantiate(projectile,shotPoint[i].position, Quaternion.identity) as GameObject;
+                GameObject proj = Instantiate(projectile,shotPoint[i].position, Quaternion.identity);
                 // Aims straight at the player's pivot, with no lead.
                 proj.transform.forward = player.transform.position - shotPoint[i].position;
                 proj.GetComponent<Projectile>().StartProjectile(myDamage, myShotSpeed, true);

@@ -377,10 +377,10 @@ public class FPSController : MonoBehaviour {
             shotDirection = Camera.main.transform.forward;
         }
             currentCooldown = 0;
-        GameObject projectile = Instantiate(weapons[currentWeapon].projectile, shotPoint.transform.position, shotPoint.transform.rotation) as GameObject;
+        GameObject projectile = Instantiate(weapons[currentWeapon].projectile, shotPoint.transform.position, shotPoint.transform.rotation);
         projectile.transform.forward = shotDirection;
         projectile.GetComponent<Projectile>().StartProjectile(weapons[currentWeapon].damage, weapons[currentWeapon].projectileSpeed, false);
-        GameObject particle = Instantiate(shotParticles[currentWeapon], shotPoint.transform.position, shotPoint.rotation) as GameObject;
+        GameObject particle = Instantiate(shotParticles[currentWeapon], shotPoint.transform.position, shotPoint.rotation);
         particle.transform.parent = shotPoint.transform;
 
 
